@@ -1,0 +1,48 @@
+using Beltabex.Models.API;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+namespace Beltabex
+{
+    public class HTTPService
+    {
+        private static HTTPService _instance;
+        public HTTPService() { }
+        public static HTTPService Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new HTTPService();
+                }
+                return _instance;
+            }
+        }
+        /// <summary>
+        /// Never throws: offline or any exception gives an empty list, so callers cannot tell
+        /// failure from no records.
+        /// </summary>
+        public async Task<List<T>> download<T>(ApiCall<T> call)
+        {
+            if (await ConnectivityService.IsConnected())
+            {
+                try
+                {
+                    var client = new System.Net.Http.HttpClient();
+                    HttpResponseMessage response = await client.GetAsync(call.getURI());
+                    // The body is read whatever the HTTP status, so error replies also reach
+                    // deserialize.
+                    string x = response.Content.ReadAsStringAsync().Result;
+                    return call.deserialize(x);
+                }
+                catch (Exception ex)
+                {
+                    return new List<T>();
+                }
+            }
+            return new List<T>();
+        }
+    }
+}

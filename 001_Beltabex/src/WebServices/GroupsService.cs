@@ -1,0 +1,20 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace Beltabex.WebServices
+{
+    /// <summary>
+    /// Groups Service
+    /// </summary>
+    public class GroupsService : IWebService
+    {
+        /// <summary>
+        /// GetUpdates (as specified in the IWebService Interface)
+        /// </summary>
+        /// <returns>N/A</returns>
+        public async Task GetUpdates()
+        {
+        }
+    }
+}
