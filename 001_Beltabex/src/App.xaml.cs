@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Resources;
-using Beltabex.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

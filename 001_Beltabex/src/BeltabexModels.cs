@@ -148,4 +148,64 @@ namespace Beltabex
 			return Name;
 		}
     }
+
+	public class Customer
+	{
+		[JsonProperty("id")]
+		public string Id { get; set; }
+		[JsonProperty("firstname")]
+		public string FirstName { get; set; }
+		[JsonProperty("lastname")]
+		public string LastName { get; set; }
+		[JsonProperty("email")]
+		public string Email { get; set; }
+		[JsonProperty("imagebig")]
+		public string ImageBig { get; set; }
+		[JsonIgnore]
+		public string FullName { get { return FirstName + " " + LastName; } }
+	}
+
+	public class User
+	{
+		public string Name { get; set; }
+		public string Id { get; set; }
+	}
+
+	public class Account
+	{
+		public string Username { get; set; }
+		public string Password { get; set; }
+	}
+
+	public class LoginResponse
+	{
+		[JsonProperty("status")]
+		public string Status { get; set; }
+		[JsonProperty("customer")]
+		public List<Customer> Customer { get; set; }
+		[JsonProperty("token")]
+		public string Token { get; set; }
+	}
+
+	public class ClubInfo
+	{
+		[JsonProperty("facebookid")]
+		public string FacebookId { get; set; }
+		[JsonProperty("phone")]
+		public string Phone { get; set; }
+		[JsonProperty("note")]
+		public string Note { get; set; }
+		[JsonProperty("web")]
+		public string Web { get; set; }
+		[JsonProperty("image")]
+		public string Image { get; set; }
+		[JsonProperty("facebookpage")]
+		public string FacebookPage { get; set; }
+		[JsonProperty("instagrampage")]
+		public string InstagramPage { get; set; }
+		[JsonProperty("address")]
+		public string Address { get; set; }
+		[JsonProperty("times")]
+		public string Times { get; set; }
+	}
 }

@@ -4,7 +4,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
-using Beltabex.ApiModels;
 using Telerik.XamarinForms.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

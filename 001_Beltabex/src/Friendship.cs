@@ -99,5 +99,15 @@ namespace Beltabex
 			// False reports a refusal; the friends model decides what changes after either choice.
 			ViewModelFactory.Instance.NavigationModel.FriendsModel.setFriendshipStatus (false, this);
 		}
+
+		public override bool Equals (object obj)
+		{
+			return obj is Friendship && Id == ((Friendship)obj).Id;
+		}
+
+		public override int GetHashCode ()
+		{
+			return (Id ?? "").GetHashCode ();
+		}
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Beltabex.Helpers;
 using Beltabex.Models;
 using Beltabex.Samples;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using Beltabex.Models.API;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

@@ -5,6 +5,7 @@ using System.IO;
 using Xamarin.Forms;
 using PCLStorage;
 using Plugin.Settings;
+using FileAccess = PCLStorage.FileAccess;
 
 namespace Beltabex
 {
@@ -26,14 +27,14 @@ namespace Beltabex
 
 
 
-        public async Task<string> downloadImage(string url, string name, int width, int height, bool profile)
+        public async Task<string> downloadImage(string url, string name, int width, int height, bool rounded = false)
         {
             try
             {
                 var stream = await new HttpClient().GetStreamAsync(url);
                 // An empty path always sends downloaded pictures through ResizeImage rather than
                 // ResizePhoto.
-                return await saveImage(stream, "", name, width, height, profile);
+                return await saveImage(stream, "", name, width, height, rounded);
             }
             catch(Exception e)
             {
@@ -43,7 +44,7 @@ namespace Beltabex
             }
         }
 
-        public async Task<string> saveImage(Stream imageStream, string path, string imageName, int width, int height, bool profile)
+        public async Task<string> saveImage(Stream imageStream, string path, string imageName, int width, int height, bool rounded = false)
         {
             try
             {
@@ -77,7 +78,7 @@ namespace Beltabex
                 {
                     imgOptimized.CopyTo(stream);
                 }
-                if (profile)
+                if (rounded)
                 {
                     // Reopened because the write stream above is disposed; the new stream starts
                     // at the beginning, so the whole file is sent.
@@ -141,7 +142,7 @@ namespace Beltabex
 
             try
             {
-                var response = await client.PostAsync("https://portal.service.example/serviceextra/customerportal.php?method=saveImage", multiformDataContent);
+                var response = await client.PostAsync(Keys.CustomerPortal + "?method=saveImage", multiformDataContent);
                 var result = response.Content.ReadAsStringAsync().Result;
 
             }

@@ -11,6 +11,9 @@ namespace Beltabex
         public MyCalView()
         {
             InitializeComponent();
+            // Booked lessons are reloaded after each booking and whenever the calendar tab is shown.
+            MessagingCenter.Subscribe<LessonViewModel, Lesson>(this, "nuovaprenotazione", (s, l) => LoadLessons());
+            PropertyChanged += (s, e) => { if (e.PropertyName == "IsVisible" && IsVisible) LoadLessons(); };
         }
 
         public async void LoadLessons() {

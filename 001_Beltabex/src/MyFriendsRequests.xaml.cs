@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Beltabex.ViewModels;
 
 namespace Beltabex
 {

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Telerik.XamarinForms.Common;
 
 namespace Beltabex
 {

@@ -206,7 +206,7 @@ namespace Beltabex
                     content.Add(new StringContent(Keys.IdAccountvTiger), "idaccount");
                     content.Add(new StringContent(BeltabexService.Instance.Customer.Id), "profilecode");
 
-                    HttpResponseMessage response = await client.PostAsync("https://app.portal.example/serviceextra/customerportal.php?method=getImage", content);
+                    HttpResponseMessage response = await client.PostAsync(Keys.CustomerPortal + "?method=getImage", content);
 
                     // Any other status is ignored and the current picture stays.
                     if ((int)response.StatusCode == 200) { 
