@@ -4,8 +4,6 @@ using System.Net.Security;
 using Android.App;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 
 using Telerik.XamarinForms.Common.Android;
 using Akavache;

@@ -28,16 +28,16 @@ namespace Java.Util
 
 	public class Calendar : Lang.Object
 	{
-		static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		static readonly long MinMs = (long)(DateTime.MinValue - Epoch).TotalMilliseconds, MaxMs = (long)(DateTime.MaxValue - Epoch).TotalMilliseconds;
+		static readonly long EpochTicks = new DateTime(1970, 1, 1).Ticks;
 		DateTime utc = DateTime.UtcNow;
 
 		public static Calendar Instance => new Calendar();
 
+		// Java's extreme dates are clamped to DateTime's range.
 		public Date Time
 		{
-			get => new Date((long)(utc - Epoch).TotalMilliseconds);
-			set => utc = Epoch.AddMilliseconds(Math.Max(MinMs, Math.Min(MaxMs, value.Time)));
+			get => new Date((utc.Ticks - EpochTicks) / 10000);
+			set => utc = new DateTime(EpochTicks + Math.Max(-EpochTicks / 10000, Math.Min((DateTime.MaxValue.Ticks - EpochTicks) / 10000, value.Time)) * 10000, DateTimeKind.Utc);
 		}
 
 		public void Set(int year, int month, int date, int hourOfDay, int minute, int second) =>

@@ -18,7 +18,7 @@ public static class ApiServer
 	static readonly object Ok = new { status = "success" };
 	static string T(string? s) => s?.Trim() ?? "";
 
-	static bool Range(string? from, string? to, out DateTime start, out DateTime end)
+	static bool Dates(string? from, string? to, out DateTime start, out DateTime end)
 	{
 		end = default;
 		const string f = "yyyy-MM-ddTHH:mm:ss";
@@ -60,7 +60,7 @@ public static class ApiServer
 		app.MapGet("/api/classes/ecomm_available_appointments", (HttpRequest r, string? token, string? branchid, string? activityid, string? customerid, string? startdate, string? enddate) =>
 			Auth(token, me =>
 			{
-				if (!Range(startdate, enddate, out var from, out var to)) return Err("Intervallo di date non valido");
+				if (!Dates(startdate, enddate, out var from, out var to)) return Err("Intervallo di date non valido");
 				var cid = Who(customerid, me);
 				var friends = d.FriendIds(cid).ToHashSet();
 				return d.Appointments.Where(a => a.Branch == T(branchid) && a.Activity == T(activityid) && a.Start >= from && a.Start <= to).OrderBy(a => a.Start)
@@ -73,7 +73,7 @@ public static class ApiServer
 
 		app.MapGet("/api/classes/ecomm_get_bookings", (string? token, string? customerid, string? startdate, string? enddate) => Auth(token, me =>
 		{
-			if (!Range(startdate, enddate, out var from, out var to)) return Err("Intervallo di date non valido");
+			if (!Dates(startdate, enddate, out var from, out var to)) return Err("Intervallo di date non valido");
 			var cid = Who(customerid, me);
 			return d.Bookings.Where(b => b.CustomerId == cid).Select(b => (b, a: d.Appointments.First(a => a.Id == b.AppointmentId)))
 				.Where(x => x.a.Start >= from && x.a.Start <= to).OrderBy(x => x.a.Start).Select(x => d.Lesson(x.a, x.b.Id, true));
