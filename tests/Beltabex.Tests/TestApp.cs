@@ -28,6 +28,11 @@ namespace Beltabex.Tests
 			return Restart ();
 		}
 
+		public static async Task StopServer ()
+		{
+			await server.StopAsync ();
+		}
+
 		// A new process on the same device: the static singletons start again.
 		public static Page Restart ()
 		{
@@ -48,8 +53,7 @@ namespace Beltabex.Tests
 
 		public static async Task LogIn (string user = "mario.rossi", string password = "mario123")
 		{
-			if (!(Shown is LoginPage))
-				await Start ();
+			await Start ();
 			var entries = All<Entry> (Shown).ToList ();
 			entries [0].Text = user;
 			entries [1].Text = password;
