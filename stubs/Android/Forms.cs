@@ -69,14 +69,19 @@ namespace Xamarin.Forms.Platform.Android
 			shown?.SendAppearing();
 		}
 
+		// Only a NavigationPage on screen shows its pages.
+		static bool OnScreen(object page) => page == Application.Current.MainPage || Application.Current.MainPage.Navigation.ModalStack.Contains(page);
+
 		static void Pushed(object sender, NavigationEventArgs e)
 		{
+			if (!OnScreen(sender)) return;
 			var stack = ((NavigationPage)sender).Navigation.NavigationStack;
 			Swap(stack.Count > 1 ? stack[stack.Count - 2] : null, e.Page);
 		}
 
 		static void Popped(object sender, NavigationEventArgs e)
 		{
+			if (!OnScreen(sender)) return;
 			foreach (var page in (e as PoppedToRootEventArgs)?.PoppedPages ?? new[] { e.Page })
 				page.SendDisappearing();
 			((NavigationPage)sender).CurrentPage.SendAppearing();
