@@ -28,6 +28,7 @@ namespace Beltabex
 				// model receives it with photos already requested.
 				foreach (var item in list) 
 					await ViewModelFactory.Instance.NavigationModel.FriendsModel.fetchOrDownloadUserPhoto (item);
+				_list = list;
 				ViewModelFactory.Instance.NavigationModel.FriendsModel.Couldknows = list;
 				save ();
 			}
