@@ -75,7 +75,7 @@ namespace Beltabex
 		/// <summary>
 		/// A null club throws here, because the setter reads its Classes.
 		/// </summary>
-		public Club SelectedClub { get { return _selectedClub; } set { SetProperty(ref _selectedClub, value, SelectedClubPropertyName); Classes = _selectedClub.Classes; } }
+		public Club SelectedClub { get { return _selectedClub; } set { SetProperty(ref _selectedClub, value, SelectedClubPropertyName); Classes = _selectedClub.Classes; SelectedClass = null; } }
 		public Class SelectedClass
 		{
 			get
