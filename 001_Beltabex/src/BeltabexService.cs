@@ -352,8 +352,6 @@ namespace Beltabex
 			CrossSettings.Current.Remove ("galleryImages");
 			CrossSettings.Current.Remove ("privacy");
 
-			ViewModelFactory.Instance.Destroy ();
-
 			await BlobCache.Secure.Invalidate ("default");
 			await BlobCache.LocalMachine.Invalidate ("authenticationToken");
 
@@ -364,6 +362,7 @@ namespace Beltabex
 			FriendsList.cancel ();
 			FriendshipsList.cancel ();
 			BlobCache.LocalMachine.Invalidate ("currentclub");
+			ViewModelFactory.Instance.Destroy ();
 			App.Initialized = false;
 
 			return true;
