@@ -153,8 +153,7 @@ namespace Xamarin.Forms.Platform.Android
 	// The app's storage is the device folder.
 	class DeviceStore : IIsolatedStorageFile
 	{
-		static string Full(string path) => Path.Combine(Directory.CreateDirectory(Environment.GetEnvironmentVariable("BELTABEX_DEVICE_DIR")
-			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BeltabexDevice")).FullName, path);
+		static string Full(string path) => Path.Combine(Stubs.DeviceFolder.Path, path);
 
 		public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
 		public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));

@@ -52,7 +52,7 @@ namespace Beltabex.Tests
 			using (var shown = SKBitmap.Decode (model.Image))
 				Assert.Equal ((300, 300), (shown.Width, shown.Height));
 
-			var pictures = Directory.CreateDirectory (Path.Combine (Environment.GetEnvironmentVariable ("BELTABEX_DEVICE_DIR"), "Pictures"));
+			var pictures = Directory.CreateDirectory (Path.Combine (Stubs.DeviceFolder.Path, "Pictures"));
 			File.WriteAllBytes (Path.Combine (pictures.FullName, "beach.png"), Picture (1000));
 			var image = TestApp.All<Image> (await OpenProfile ()).Single ();
 
