@@ -103,8 +103,9 @@ namespace Beltabex
 
         static async Task ExecuteOpenMyProfile()
         {
-            // The profile page is created once and reused, so its state persists between openings.
-            if(profile == null)
+            // The profile page is created once and reused, so its state persists between openings;
+            // it is built again when sign-out has replaced the model it shows.
+            if(profile == null || profile.BindingContext != ViewModelFactory.Instance.MyProfileModel)
             {
                 profile = new MyProfilePage();
             }
@@ -251,8 +252,8 @@ namespace Beltabex
         static async Task ExecuteMyClubCommand()
         {
             // The club page is cached like the profile page and the same instance is pushed every
-            // time.
-            if (club == null)
+            // time, until sign-out replaces its model.
+            if (club == null || club.BindingContext != ViewModelFactory.Instance.MyClubModel)
             {
                 club = new MyClub();
             }

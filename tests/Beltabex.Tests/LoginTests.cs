@@ -63,9 +63,30 @@ namespace Beltabex.Tests
 			await TestApp.LogIn ();
 			Commands.OpenMyProfile.Execute (null);
 			await TestApp.Until (() => TestApp.Shown is MyProfilePage);
+			TestApp.Click ("Il mio club");
+			await TestApp.Until (() => TestApp.Shown is MyClub);
+			TestApp.All<BindablePicker> (TestApp.Shown).Single ().SelectedIndex = 1;
+			await App.NavigationService.PopAsync ();
 			TestApp.Click ("Esci");
 			await TestApp.Until (() => TestApp.Shown is LoginPage);
 			Assert.False (BeltabexService.Instance.IsLoggedIn);
+
+			var entries = TestApp.All<Entry> (TestApp.Shown).ToList ();
+			entries [0].Text = "giulia.bianchi";
+			entries [1].Text = "giulia123";
+			TestApp.Click ("Accedi");
+			await TestApp.Until (() => App.Initialized);
+			Commands.OpenMyProfile.Execute (null);
+			await TestApp.Until (() => TestApp.Shown is MyProfilePage);
+			var names = TestApp.All<Label> (TestApp.Shown).Select (l => l.Text).ToList ();
+			Assert.Contains ("Giulia", names);
+			Assert.Contains ("Bianchi", names);
+			TestApp.Click ("Il mio club");
+			await TestApp.Until (() => TestApp.Shown is MyClub);
+			Assert.Equal ("Centro Sportivo Aurora", TestApp.All<BindablePicker> (TestApp.Shown).Single ().SelectedItem.ToString ());
+			await App.NavigationService.PopAsync ();
+			TestApp.Click ("Esci");
+			await TestApp.Until (() => TestApp.Shown is LoginPage);
 			Assert.IsType<LoginPage> (TestApp.Restart ());
 
 			TestApp.Click ("Entra come ospite");
