@@ -245,14 +245,11 @@ namespace Beltabex
             try
             {
 
-            // The default is written before the read, so valore is always "happy.png" here and the
-            // portal download below runs on every construction.
-            CrossSettings.Current.AddOrUpdateValue<string>("MyPhoto", "happy.png");
                 string valore = CrossSettings.Current.GetValueOrDefault<String>("MyPhoto", null);
                 // A missing or empty stored value falls back to the bundled default image.
                 if(valore == null || valore.Equals(""))
                 {
-                    CrossSettings.Current.AddOrUpdateValue<string>("MyPhoto", "happy.png");
+                    CrossSettings.Current.AddOrUpdateValue<string>("MyPhoto", valore = "happy.png");
                 }
 
                 // Only the default picture triggers the portal fetch, so a photo the member saved

@@ -39,7 +39,7 @@ namespace Beltabex.Tests
 		}
 
 		[Fact]
-		public async Task Photo_ThePortalsIsShownAfterLogIn_OneFromTheGalleryIsResizedSavedUploadedAndShown_RemoveShowsTheDefault ()
+		public async Task Photo_ThePortalsIsShownAfterLogIn_OneFromTheGalleryIsResizedSavedUploadedShownAndKeptOnRestart_RemoveShowsTheDefault ()
 		{
 			await TestApp.Start ();
 			await http.PostAsync ("http://localhost/portal?method=saveImage", Portal (("stream", new ByteArrayContent (Picture (600)))));
@@ -67,6 +67,16 @@ namespace Beltabex.Tests
 				Assert.Equal ((400, 400), (saved.Width, saved.Height));
 			var portal = JObject.Parse (await (await http.PostAsync ("http://localhost/portal?method=getImage", Portal ())).Content.ReadAsStringAsync ());
 			Assert.Equal (File.ReadAllBytes (model.Image), await http.GetByteArrayAsync ((string)portal ["imagebig"]));
+
+			var chosen = model.Image;
+			TestApp.Restart ();
+			model = ViewModelFactory.Instance.MyProfileModel;
+			Assert.Equal (chosen, model.Image);
+			await TestApp.Until (() => App.Initialized);
+			image = TestApp.All<Image> (await OpenProfile ()).Single ();
+			Assert.Equal (chosen, ((FileImageSource)image.Source).File);
+			using (var kept = SKBitmap.Decode (chosen))
+				Assert.Equal ((400, 400), (kept.Width, kept.Height));
 
 			((TapGestureRecognizer)image.GestureRecognizers.Single ()).SendTapped (image);
 			await TestApp.Until (() => TestApp.Shown is SelectImagePage);
