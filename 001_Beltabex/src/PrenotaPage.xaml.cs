@@ -13,13 +13,13 @@ namespace Beltabex
 			BindingContext = new PrenotaViewModel ();
 
 
-			// Each "prenota" message from PrenotaViewModel pushes a new CalendarPage showing the
-			// received classes.
+			// Each "prenota" message from this page's PrenotaViewModel pushes a new CalendarPage
+			// showing the received classes.
 			MessagingCenter.Subscribe<PrenotaViewModel,List<SocialAppointment>> (this, "prenota", (s,a) => {
 
 				App.NavigationService.PushAsync(new CalendarPage(a));
 
-			} );
+			}, (PrenotaViewModel)BindingContext);
 
 
 		}

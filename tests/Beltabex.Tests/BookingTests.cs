@@ -80,6 +80,26 @@ namespace Beltabex.Tests
 		}
 
 		[Fact]
+		public async Task ASecondBookingPage_ItsSearchOpensOneResultsPage_WithItsOwnLessons ()
+		{
+			var (_, club, cls) = await OpenPrenota ();
+			var first = TestApp.Shown;
+			club.SelectedIndex = 1;
+			cls.SelectedIndex = 2;
+			await Search ();
+			await App.NavigationService.PopToRootAsync ();
+
+			TestApp.Click ("Prenota", TestApp.Shown);
+			await TestApp.Until (() => TestApp.Shown is PrenotaPage && TestApp.Shown != first);
+			var lessons = (await Search ()).Lessons;
+			Assert.Single (App.NavigationService.Navigation.NavigationStack.OfType<CalendarPage> ());
+			Assert.Equal (new [] { "18:00-19:00", "18:00-19:00", "09:00-10:00" }, lessons.Select (l => l.Orario));
+			await App.NavigationService.PopAsync ();
+			Assert.IsType<PrenotaPage> (TestApp.Shown);
+			GC.KeepAlive (first);
+		}
+
+		[Fact]
 		public async Task Searching_AClassWithNoAppointments_SaysSoWithTheClassAndClubNames ()
 		{
 			var (_, club, cls) = await OpenPrenota ();
