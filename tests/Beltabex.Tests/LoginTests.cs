@@ -71,11 +71,7 @@ namespace Beltabex.Tests
 			await TestApp.Until (() => TestApp.Shown is LoginPage);
 			Assert.False (BeltabexService.Instance.IsLoggedIn);
 
-			var entries = TestApp.All<Entry> (TestApp.Shown).ToList ();
-			entries [0].Text = "giulia.bianchi";
-			entries [1].Text = "giulia123";
-			TestApp.Click ("Accedi");
-			await TestApp.Until (() => App.Initialized);
+			await TestApp.SignIn ("giulia.bianchi", "giulia123");
 			Commands.OpenMyProfile.Execute (null);
 			await TestApp.Until (() => TestApp.Shown is MyProfilePage);
 			var names = TestApp.All<Label> (TestApp.Shown).Select (l => l.Text).ToList ();

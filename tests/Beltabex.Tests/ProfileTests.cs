@@ -43,12 +43,9 @@ namespace Beltabex.Tests
 		{
 			await TestApp.Start ();
 			await http.PostAsync ("http://localhost/portal?method=saveImage", Portal (("stream", new ByteArrayContent (Picture (600)))));
-			var entries = TestApp.All<Entry> (TestApp.Shown).ToList ();
-			entries [0].Text = "mario.rossi";
-			entries [1].Text = "mario123";
-			TestApp.Click ("Accedi");
+			await TestApp.SignIn ("mario.rossi", "mario123");
 			var model = ViewModelFactory.Instance.MyProfileModel;
-			await TestApp.Until (() => App.Initialized && model.Image.EndsWith ("MyPhoto"));
+			await TestApp.Until (() => model.Image.EndsWith ("MyPhoto"));
 			using (var shown = SKBitmap.Decode (model.Image))
 				Assert.Equal ((300, 300), (shown.Width, shown.Height));
 

@@ -54,6 +54,12 @@ namespace Beltabex.Tests
 		public static async Task LogIn (string user = "mario.rossi", string password = "mario123")
 		{
 			await Start ();
+			await SignIn (user, password);
+		}
+
+		// Fills the login page shown and waits for the main page's data.
+		public static async Task SignIn (string user, string password)
+		{
 			var entries = All<Entry> (Shown).ToList ();
 			entries [0].Text = user;
 			entries [1].Text = password;
