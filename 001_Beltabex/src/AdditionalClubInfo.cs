@@ -14,7 +14,7 @@ namespace Beltabex
 
 		public AdditionalClubInfo(string clubId)
 		{
-			this.dbKey = dbKey;
+			this.dbKey = clubId + "-info";
 			this.clubId = clubId;
 		}
 

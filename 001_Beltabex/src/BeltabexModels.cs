@@ -36,7 +36,7 @@ namespace Beltabex
         {   
             return ( 
                 obj is Club &&
-                this.ToString().Equals(obj.ToString())
+                string.Equals(this.ToString(), obj.ToString())
             );
         }
 

@@ -293,10 +293,10 @@ namespace Beltabex
 
 					return null;
 				} catch { }
-				return null;
+				return Strings.CommunicationError;
 
 			} else {
-				return null;
+				return Strings.NoInternetConnection;
 			}
 
 
@@ -310,7 +310,8 @@ namespace Beltabex
 
 					var client = new HttpClient ();
 					
-					var response = await client.GetStringAsync (string.Format(Keys.ApiEndpoint + "user/login?apiKey={0}&username={1}&password={2}",WebUtility.UrlEncode(Keys.ApiKey),WebUtility.UrlEncode(account.Username),WebUtility.UrlEncode(account.Password)));
+					var login = new FormUrlEncodedContent (new Dictionary<string, string> { { "apiKey", Keys.ApiKey }, { "username", account.Username }, { "password", account.Password } });
+					var response = await (await client.PostAsync (Keys.ApiEndpoint + "user/login", login)).EnsureSuccessStatusCode ().Content.ReadAsStringAsync ();
 
 					var DataObjects = JsonConvert.DeserializeObject<LoginResponse>(response);
 					if (DataObjects.Status != "loggedin")

@@ -34,10 +34,11 @@ namespace Beltabex
 
 		/// <summary>
 		/// The query values must be stored before update runs, because getURI reads these fields. A
-		/// plain update() reuses whatever was stored last.
+		/// plain update() reuses whatever was stored last; a new query starts from no appointments.
 		/// </summary>
 		public async Task update (DateTime start, DateTime end, string clubid, string activityid)
 		{
+			this._list = new List<SocialAppointment> ();
 			this.start = start;
 			this.end = end;
 			this.clubid = clubid;

@@ -61,10 +61,12 @@ namespace Beltabex {
 
         public async Task GetClubClasses(string branchId) {
             try {
-                // If the download throws, the catch leaves the previous list in place and nothing
-                // is saved, so a failed refresh keeps the cached classes.
-                _classes = await HTTPService.Instance.download<Class>(this);
-                save();
+                // A failed download (null) leaves the previous list in place and nothing is saved.
+                var classes = await HTTPService.Instance.download<Class>(this);
+                if (classes != null) {
+                    _classes = classes;
+                    save();
+                }
                 return;
             }
             catch (Exception) {

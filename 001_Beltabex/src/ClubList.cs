@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -78,9 +79,9 @@ namespace Beltabex
                     {
                         _clubInfos = new AdditionalClubInfo(club.Id);
                         await _clubInfos.update();
-                        // Takes the first entry of the extra-info list, so an empty list throws
-                        // and the catch below ends the whole update with the list unchanged.
-                        club.AdditionalInfo = _clubInfos.getList() [0];
+                        // Takes the first entry of the extra-info list; a club without one gets
+                        // an empty info, so the other clubs are still loaded.
+                        club.AdditionalInfo = _clubInfos.getList().FirstOrDefault() ?? new ClubInfo();
                         var result2 =
                             await
                             ImageResizerService.Instance.downloadImage(

@@ -20,8 +20,7 @@ namespace Beltabex
             }
         }
         /// <summary>
-        /// Never throws: offline or any exception gives an empty list, so callers cannot tell
-        /// failure from no records.
+        /// Never throws: offline or any exception gives null, so callers keep what they had.
         /// </summary>
         public async Task<List<T>> download<T>(ApiCall<T> call)
         {
@@ -29,19 +28,21 @@ namespace Beltabex
             {
                 try
                 {
-                    var client = new System.Net.Http.HttpClient();
-                    HttpResponseMessage response = await client.GetAsync(call.getURI());
-                    // The body is read whatever the HTTP status, so error replies also reach
-                    // deserialize.
-                    string x = response.Content.ReadAsStringAsync().Result;
-                    return call.deserialize(x);
+                    using (var client = new System.Net.Http.HttpClient())
+                    using (HttpResponseMessage response = await client.GetAsync(call.getURI()))
+                    {
+                        // The body is read whatever the HTTP status, so error replies also reach
+                        // deserialize.
+                        string x = response.Content.ReadAsStringAsync().Result;
+                        return call.deserialize(x);
+                    }
                 }
                 catch (Exception ex)
                 {
-                    return new List<T>();
+                    return null;
                 }
             }
-            return new List<T>();
+            return null;
         }
     }
 }

@@ -69,8 +69,8 @@ namespace Beltabex {
 		/// </summary>
 		async void OnAppearing (object sender, EventArgs e)
 		{
-			// If init throws, HideLoading is skipped and the exception is swallowed, so the
-			// loading indicator can stay on screen.
+			// If init throws, the loading indicator is hidden and an error shown; the next
+			// appearance tries again.
 			try {
 				if (!App.Initialized) {
 					DialogService.ShowLoading (AppResources.information_loading);
@@ -78,7 +78,8 @@ namespace Beltabex {
 					DialogService.HideLoading ();
 				}
 			} catch (Exception) {
-			
+				DialogService.HideLoading ();
+				DialogService.ShowError (Strings.CommunicationError);
 			}
 		}
 	}

@@ -156,8 +156,7 @@ namespace Beltabex
             {
                 DialogService.ShowLoading("Carico immagine");
             }
-            // Without a usable camera, nothing happens, and the Android loading dialog stays
-            // visible.
+            // Without a usable camera, nothing happens but the Android loading dialog is hidden.
             if (CrossMedia.Current.IsCameraAvailable && CrossMedia.Current.IsTakePhotoSupported)
             {
                 try
@@ -178,6 +177,10 @@ namespace Beltabex
                 // The page is popped even if capture or saving threw. HideLoading is then called a
                 // second time.
                 await App.NavigationService.PopAsync();
+                DialogService.HideLoading();
+            }
+            else
+            {
                 DialogService.HideLoading();
             }
         }

@@ -19,7 +19,7 @@ namespace Beltabex
 			MessagingCenter.Subscribe<PrenotaViewModel, List<SocialAppointment>>(this, "prenota", (s, a) =>
 			{
 				Navigation.PushAsync(new CalendarPage(a));
-			});
+			}, Vm);
 		}
 
 		protected override void OnAppearing()

@@ -32,7 +32,17 @@ namespace Beltabex
 						// From 14:00 today, the search runs until 23:59:59 on day 31.
 						DateTime dataFine = DateTime.Now.AddDays(31);
 						dataFine = new DateTime(dataFine.Year, dataFine.Month, dataFine.Day, 23, 59, 59);
-						await BeltabexService.Instance.BookableList.update(DateTime.Now, dataFine, SelectedClub.Id, SelectedClass.Id);
+						try
+						{
+							await BeltabexService.Instance.BookableList.update(DateTime.Now, dataFine, SelectedClub.Id, SelectedClass.Id);
+						}
+						catch (Exception)
+						{
+							DialogService.HideLoading();
+							IsBusy = false;
+							DialogService.ShowError(Strings.CommunicationError);
+							return;
+						}
 						List<SocialAppointment> appos = BeltabexService.Instance.BookableList.getList();
 						DialogService.HideLoading();
 						IsBusy = false;

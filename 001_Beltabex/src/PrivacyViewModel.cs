@@ -128,6 +128,7 @@ namespace Beltabex
 			if(await ConnectivityService.IsConnected()){
 				// salvataggio
 				DialogService.ShowLoading ("Salvataggio privacy");
+				var saved = false;
 				try{	
 					HttpClient client = new HttpClient ();
 					PostPacket pp = new PostPacket ();
@@ -152,16 +153,20 @@ namespace Beltabex
 						string privacy = JsonConvert.SerializeObject (pp.profile);
 						CrossSettings.Current.AddOrUpdateValue ("privacy", privacy);
 						DialogService.ShowSuccess ("Impostazioni salvate");
+						saved = true;
 					} else {
 						DialogService.ShowError (jObject ["msg"].Value<string> ());
 					}
 					pp = null;
-				}catch(Exception ex){}
-				// These run even after a caught exception or an error status, so the loading
-				// dialog is always hidden and the page is always popped.
+				}catch(Exception ex){
+					DialogService.ShowError (Strings.CommunicationError);
+				}
+				// The loading dialog is always hidden; the page is popped only once the server saved the settings.
 				DialogService.HideLoading ();
-				DialogService.ShowSuccess ("Salvato correttamente");
-				await App.NavigationService.PopAsync();
+				if (saved) {
+					DialogService.ShowSuccess ("Salvato correttamente");
+					await App.NavigationService.PopAsync();
+				}
 			}
 			IsRunning = false;
 

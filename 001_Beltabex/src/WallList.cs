@@ -104,8 +104,8 @@ namespace Beltabex {
 		private async Task GetWallInformations() {
 			List<WallResponseObject> wallList;
 			if (BeltabexService.Instance.IsLoggedIn) {
-				// Own posts are fetched only for a logged-in user and capped at 25. Any failure
-				// gives an empty list, so the other sources still merge.
+				// Own posts are fetched only for a logged-in user and capped at 25. If they cannot
+				// be downloaded, the stored wall is kept as it is.
 				try {
 
 					//scarico news
@@ -113,7 +113,7 @@ namespace Beltabex {
 
 
 				} catch (Exception e) {
-					wallList = new List<WallResponseObject>();
+					return;
 
 				}
 			} else {

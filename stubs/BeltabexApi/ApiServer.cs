@@ -26,13 +26,16 @@ public static class ApiServer
 			&& DateTime.TryParseExact(T(to), f, CultureInfo.InvariantCulture, DateTimeStyles.None, out end);
 	}
 
-	public static WebApplication Start(string url = "http://localhost:80")
+	// change: a test's own edit of the seeded data before the server answers.
+	public static WebApplication Start(string url = "http://localhost:80", Action<Data>? change = null)
 	{
 		var builder = WebApplication.CreateBuilder();
 		builder.Logging.SetMinimumLevel(LogLevel.Warning);
 		var app = builder.Build();
 		foreach (var u in url.Split(';', StringSplitOptions.RemoveEmptyEntries)) app.Urls.Add(u);
-		Map(app, Data.Load());
+		var data = Data.Load();
+		change?.Invoke(data);
+		Map(app, data);
 		app.StartAsync().GetAwaiter().GetResult();
 		return app;
 	}
@@ -44,15 +47,21 @@ public static class ApiServer
 			d.Do(() => d.Tokens.TryGetValue(T(token), out var me) ? f(me) : Err("Sessione non valida: effettua di nuovo l'accesso"));
 		string Who(string? id, Cust me) => T(id) is "" ? me.Id : T(id);
 
-		app.MapGet("/api/user/login", (HttpRequest r, string? apiKey, string? username, string? password) => d.Do(() =>
+		// The credentials come as a form in the request body, not in the address.
+		app.MapPost("/api/user/login", async (HttpRequest r) =>
 		{
-			if (T(apiKey) != d.ApiKey) return Err("Chiave applicazione non valida");
-			var c = d.Customers.FirstOrDefault(c => c.Username.Equals(T(username), StringComparison.OrdinalIgnoreCase) && c.Password == password);
-			if (c == null) return Err("Nome utente o password errati");
-			var token = Guid.NewGuid().ToString("N");
-			d.Tokens[token] = c;
-			return new { status = "loggedin", token, customer = new[] { d.Cus(r, c) } };
-		}));
+			var form = r.HasFormContentType ? await r.ReadFormAsync() : FormCollection.Empty;
+			string? apiKey = form["apiKey"], username = form["username"], password = form["password"];
+			return d.Do(() =>
+			{
+				if (T(apiKey) != d.ApiKey) return Err("Chiave applicazione non valida");
+				var c = d.Customers.FirstOrDefault(c => c.Username.Equals(T(username), StringComparison.OrdinalIgnoreCase) && c.Password == password);
+				if (c == null) return Err("Nome utente o password errati");
+				var token = Guid.NewGuid().ToString("N");
+				d.Tokens[token] = c;
+				return new { status = "loggedin", token, customer = new[] { d.Cus(r, c) } };
+			});
+		});
 
 		app.MapGet("/api/activity/ecomm_get_free_booking", (string? token, string? branchid) =>
 			Auth(token, me => d.Clubs.FirstOrDefault(c => c.Id == T(branchid))?.Classes ?? []));
@@ -152,7 +161,7 @@ public static class ApiServer
 		app.MapGet("/s1", (HttpRequest r, string? method, string? id, string? clubid) => d.Do(() => T(method) switch
 		{
 			"getClubsAccount" => T(id) == d.AccountId ? d.Clubs.Select(c => new { gestionaleid = c.Id, name = c.Name, activities = c.Classes }) : Err("Account sconosciuto"),
-			"getClubInfo" => d.Clubs.Where(c => c.Id == T(clubid)).Select(c => c.Info with { image = Data.Img(r, Data.CoverName(c)) }),
+			"getClubInfo" => d.Clubs.Where(c => c.Id == T(clubid) && c.Info != null).Select(c => c.Info with { image = Data.Img(r, Data.CoverName(c)) }),
 			"getNewsList" => d.Clubs.Where(c => c.Id == T(clubid)).SelectMany(c => c.Promos),
 			_ => Err("Metodo sconosciuto")
 		}));

@@ -77,6 +77,12 @@ namespace Beltabex.Tests
 			Assert.DoesNotContain (Strings.BookingOk, TestApp.Dialogs);
 			Assert.False (rows [0].IsReserved || rows [1].IsReserved);
 			Assert.DoesNotContain (BeltabexService.Instance.Lessons, l => l.AppointmentId == "a1" || l.AppointmentId == "a2");
+
+			// Offline nothing is booked, and the member is told so.
+			await TestApp.StopServer ();
+			rows [0].IsReserved = true;
+			await TestApp.Until (() => TestApp.Dialogs.Contains (Strings.NoInternetConnection));
+			Assert.DoesNotContain (Strings.BookingOk, TestApp.Dialogs);
 		}
 
 		[Fact]

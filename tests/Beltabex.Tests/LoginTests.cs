@@ -55,6 +55,9 @@ namespace Beltabex.Tests
 				Assert.True (navigation.IsRestricted);
 				Assert.False (navigation.IsNewsVisible || navigation.IsMyCalVisible || navigation.IsMyVisible);
 			}
+			// The classes route needs a member's session: a guest's clubs keep an empty list.
+			await TestApp.Until (() => App.Initialized);
+			Assert.All (BeltabexService.Instance.Clubs, c => Assert.Empty (c.Classes));
 		}
 
 		[Fact]

@@ -42,6 +42,15 @@ namespace Beltabex.Tests
 		}
 
 		[Fact]
+		public async Task AClubWithNoExtraInfo_IsListedWithTheOthers ()
+		{
+			await TestApp.Start (change: d => d.Clubs.Add (new BeltabexApi.Club { Id = "club-4", Name = "Palestra Nuova" }));
+			await TestApp.SignIn ("mario.rossi", "mario123");
+			Assert.Equal ("Palestra Nuova", BeltabexService.Instance.Clubs.Last ().Name);
+			Assert.Same (BeltabexService.Instance.Clubs [0], BeltabexService.Instance.CurrentClub);
+		}
+
+		[Fact]
 		public async Task WallTab_MergesPostsAndPromosNewestFirst_AndATapOpensTheDetail ()
 		{
 			await TestApp.LogIn ();
@@ -58,6 +67,12 @@ namespace Beltabex.Tests
 			await App.NavigationService.PopAsync ();
 			Assert.IsType<MainNavigationPage> (TestApp.Shown);
 			Assert.Single (TestApp.Dialogs.Split ("Caricamento Dati").Skip (1));
+
+			// Offline, the tab keeps the wall it had.
+			await TestApp.StopServer ();
+			TestApp.Click (Strings.icon_navigator_Wall);
+			await Task.Delay (500);
+			Assert.Equal (5, Navigation.WallModel.WallInformations.Count);
 		}
 
 		[Fact]

@@ -115,6 +115,13 @@ namespace Beltabex.Tests
 			await TestApp.Until (() => TestApp.Shown is MyPrivacyPage);
 			var privacy = ViewModelFactory.Instance.MyProfileModel.PrivacyModel;
 			Assert.Equal (("Nuoto e corsa", false, "everyone"), (privacy.About, privacy.SocialsearchesVisibility, privacy.EntriesVisibility));
+
+			// An expired session: the server's refusal is shown and the page stays open.
+			BeltabexService.Instance.AuthenticationToken = "scaduta";
+			TestApp.Click ("Salva", TestApp.Shown);
+			await TestApp.Until (() => TestApp.Dialogs.Contains ("Sessione non valida"));
+			Assert.IsType<MyPrivacyPage> (TestApp.Shown);
+			Assert.DoesNotContain ("Salvato correttamente", TestApp.Dialogs);
 		}
 
 		[Fact]

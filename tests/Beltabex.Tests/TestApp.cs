@@ -18,11 +18,11 @@ namespace Beltabex.Tests
 		static WebApplication server;
 		static StringWriter output = new StringWriter ();
 
-		public static async Task<Page> Start (bool keepDevice = false)
+		public static async Task<Page> Start (bool keepDevice = false, Action<Data> change = null)
 		{
 			if (server != null)
 				await server.StopAsync ();
-			server = ApiServer.Start ();
+			server = ApiServer.Start (change: change);
 			if (!keepDevice)
 				Environment.SetEnvironmentVariable ("BELTABEX_DEVICE_DIR", Directory.CreateTempSubdirectory ().FullName);
 			return Restart ();
