@@ -272,26 +272,27 @@ namespace Beltabex
 		{
 			if (await ConnectivityService.IsConnected ()) {
 				try {
-					var client = new HttpClient ();
+					using (var client = new HttpClient ()) {
 
-					var url = string.Format (Keys.ApiEndpoint + "classes/ecomm_insert_booking?token={0}&appointmentid={1}&customerid={2}", WebUtility.UrlEncode (AuthenticationToken), 
-						WebUtility.UrlEncode (appointmentId), WebUtility.UrlEncode (User.Id));
+						var url = string.Format (Keys.ApiEndpoint + "classes/ecomm_insert_booking?token={0}&appointmentid={1}&customerid={2}", WebUtility.UrlEncode (AuthenticationToken), 
+							WebUtility.UrlEncode (appointmentId), WebUtility.UrlEncode (User.Id));
 
-					var response = await client.PostAsync (url, null);
+						var response = await client.PostAsync (url, null);
 
-					if ((int)response.StatusCode != 200) {
-						return Strings.CommunicationError;
+						if ((int)response.StatusCode != 200) {
+							return Strings.CommunicationError;
+						}
+
+						var content = await response.Content.ReadAsStringAsync ();
+
+						var j = Newtonsoft.Json.Linq.JObject.Parse(content);
+
+						if (j["status"].Value<string>().CompareTo("success")!=0) {
+							return j["msg"].Value<string>();
+						}
+
+						return null;
 					}
-
-					var content = await response.Content.ReadAsStringAsync ();
-
-					var j = Newtonsoft.Json.Linq.JObject.Parse(content);
-
-					if (j["status"].Value<string>().CompareTo("success")!=0) {
-						return j["msg"].Value<string>();
-					}
-
-					return null;
 				} catch { }
 				return Strings.CommunicationError;
 
@@ -308,10 +309,11 @@ namespace Beltabex
 				try {
 					Account = account;
 
-					var client = new HttpClient ();
-					
 					var login = new FormUrlEncodedContent (new Dictionary<string, string> { { "apiKey", Keys.ApiKey }, { "username", account.Username }, { "password", account.Password } });
-					var response = await (await client.PostAsync (Keys.ApiEndpoint + "user/login", login)).EnsureSuccessStatusCode ().Content.ReadAsStringAsync ();
+					string response;
+					using (var client = new HttpClient ())
+					using (var reply = await client.PostAsync (Keys.ApiEndpoint + "user/login", login))
+						response = await reply.EnsureSuccessStatusCode ().Content.ReadAsStringAsync ();
 
 					var DataObjects = JsonConvert.DeserializeObject<LoginResponse>(response);
 					if (DataObjects.Status != "loggedin")

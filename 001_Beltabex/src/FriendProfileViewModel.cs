@@ -94,9 +94,10 @@ HttpClient httpClient = new HttpClient();
 // Token and both ids go in the query string, so each is URL-encoded.
 string response_friendslist_successful = WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken);
 string url2 = String.Format(Keys.ApiEndpoint + "social/deleteFriendship?token={0}&customerid_1={1}&customerid_2={2}", response_friendslist_successful, WebUtility.UrlEncode(BeltabexService.Instance.Customer.Id), WebUtility.UrlEncode(_customerId));
-HttpResponseMessage response = await httpClient.PostAsync(url2, null);
-
-string responseString = await response.Content.ReadAsStringAsync ();
+string responseString;
+using (httpClient)
+using (HttpResponseMessage response = await httpClient.PostAsync(url2, null))
+responseString = await response.Content.ReadAsStringAsync ();
 JObject jsonResponse = JObject.Parse (responseString);
 
 string status = jsonResponse ["status"].Value<string>();
@@ -144,9 +145,9 @@ if (res)
 HttpClient httpClient = new HttpClient();
 string response_friendslist_successful = WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken);
 string url2 = String.Format(Keys.ApiEndpoint + "social/requestFriendship?token={0}&customerid={1}&recipientid={2}", response_friendslist_successful, WebUtility.UrlEncode(BeltabexService.Instance.Customer.Id), WebUtility.UrlEncode(_customerId));
-HttpResponseMessage response = await httpClient.PostAsync(url2, null);
-
 // Only the HTTP status is checked here. The response body is never read.
+using (httpClient)
+using (HttpResponseMessage response = await httpClient.PostAsync(url2, null))
 if (response.StatusCode == System.Net.HttpStatusCode.OK)
 {
 DialogService.ShowSuccess("Richiesta inviata");

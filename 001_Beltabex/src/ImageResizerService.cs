@@ -31,10 +31,13 @@ namespace Beltabex
         {
             try
             {
-                var stream = await new HttpClient().GetStreamAsync(url);
-                // An empty path always sends downloaded pictures through ResizeImage rather than
-                // ResizePhoto.
-                return await saveImage(stream, "", name, width, height, rounded);
+                using (var client = new HttpClient())
+                using (var stream = await client.GetStreamAsync(url))
+                {
+                    // An empty path always sends downloaded pictures through ResizeImage rather than
+                    // ResizePhoto.
+                    return await saveImage(stream, "", name, width, height, rounded);
+                }
             }
             catch(Exception e)
             {
@@ -82,8 +85,8 @@ namespace Beltabex
                 {
                     // Reopened because the write stream above is disposed; the new stream starts
                     // at the beginning, so the whole file is sent.
-                    var s = await img.OpenAsync(FileAccess.ReadAndWrite);
-                    await uploadProfile(s);
+                    using (var s = await img.OpenAsync(FileAccess.ReadAndWrite))
+                        await uploadProfile(s);
                     // Stored only after uploadProfile returns, and that method swallows network
                     // errors, so the path is saved even if the upload failed. A missing Customer
                     // throws before its try block, making saveImage return "" with nothing stored.

@@ -202,35 +202,34 @@ namespace Beltabex
             {
                 try
                 {
-                    HttpClient client = new HttpClient();
-                    MultipartFormDataContent content = new MultipartFormDataContent();
+                    using (HttpClient client = new HttpClient())
+                    using (MultipartFormDataContent content = new MultipartFormDataContent())
+                    {
+                        content.Add(new StringContent(Keys.IdAccountvTiger), "idaccount");
+                        content.Add(new StringContent(BeltabexService.Instance.Customer.Id), "profilecode");
 
+                        // Any other status is ignored and the current picture stays.
+                        using (HttpResponseMessage response = await client.PostAsync(Keys.CustomerPortal + "?method=getImage", content))
+                            if ((int)response.StatusCode == 200) { 
+                                string url;
+                                var readTask = await response.Content.ReadAsStringAsync();
+                                var data = JObject.Parse(readTask);
+                                url = data["imagebig"].Value<string>();
 
-                    content.Add(new StringContent(Keys.IdAccountvTiger), "idaccount");
-                    content.Add(new StringContent(BeltabexService.Instance.Customer.Id), "profilecode");
-
-                    HttpResponseMessage response = await client.PostAsync(Keys.CustomerPortal + "?method=getImage", content);
-
-                    // Any other status is ignored and the current picture stays.
-                    if ((int)response.StatusCode == 200) { 
-                        string url;
-                        var readTask = await response.Content.ReadAsStringAsync();
-                        var data = JObject.Parse(readTask);
-                        url = data["imagebig"].Value<string>();
-
-                        // An empty "imagebig" leaves the current picture in place.
-                        if (!url.Equals(""))
-                        {
-                            // Image drives bound UI and a forced layout, so it is set on the main
-                            // thread. IsRunning is cleared below without waiting for this download
-                            // to finish.
-                            Device.BeginInvokeOnMainThread(async () =>
-                            {
-                                // Portal pictures are stored at 400x300, while gallery and camera
-                                // photos are stored at 400x400.
-                                Image = await ImageResizerService.Instance.downloadImage(url, "MyPhoto", width: 400, height: 300, rounded: true);
-                            });
-                        }
+                                // An empty "imagebig" leaves the current picture in place.
+                                if (!url.Equals(""))
+                                {
+                                    // Image drives bound UI and a forced layout, so it is set on the main
+                                    // thread. IsRunning is cleared below without waiting for this download
+                                    // to finish.
+                                    Device.BeginInvokeOnMainThread(async () =>
+                                    {
+                                        // Portal pictures are stored at 400x300, while gallery and camera
+                                        // photos are stored at 400x400.
+                                        Image = await ImageResizerService.Instance.downloadImage(url, "MyPhoto", width: 400, height: 300, rounded: true);
+                                    });
+                                }
+                            }
                     }
                 }
                 catch (Exception e)

@@ -144,8 +144,10 @@ namespace Beltabex
 
 					// The token is URL-encoded because it goes into the query string, while the
 					// profile travels in the JSON body.
-					var postResponse = await client.PostAsync (string.Format (Keys.ApiEndpoint + "social/setProfile?token={0}", WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken)), content);
-					string result = await postResponse.Content.ReadAsStringAsync ();
+					string result;
+					using (client)
+					using (var postResponse = await client.PostAsync (string.Format (Keys.ApiEndpoint + "social/setProfile?token={0}", WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken)), content))
+						result = await postResponse.Content.ReadAsStringAsync ();
 					var jObject = JObject.Parse (result);
 					// Only a "success" status updates the local cache; any other status shows the
 					// server's msg text instead.
@@ -201,10 +203,12 @@ namespace Beltabex
 					var endPoint = string.Format (Keys.ApiEndpoint + "social/getProfile?token={0}&customerid={1}",
 						WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken),
 						BeltabexService.Instance.Customer.Id);
-					var svcResult = await svcClient.GetAsync (endPoint);
+					SocialProfile profile;
 					// Blocks on the body read instead of awaiting it; a null or unparsable reply
 					// leaves the shown values as they were.
-					SocialProfile profile = JsonConvert.DeserializeObject<SocialProfile>(svcResult.Content.ReadAsStringAsync().Result);
+					using (svcClient)
+					using (var svcResult = await svcClient.GetAsync (endPoint))
+						profile = JsonConvert.DeserializeObject<SocialProfile>(svcResult.Content.ReadAsStringAsync().Result);
 					updateProfile(profile);
 				}catch(Exception ex){}
 				DialogService.HideLoading ();

@@ -164,9 +164,10 @@ namespace Beltabex {
 				try {
 					httpClient = new HttpClient();
 					elencoLocationUrl = Keys.S1ApiServicePoint + "?method=getNewsList&clubid=" + BeltabexService.Instance.CurrentClub.Id;
-					HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl);
-
-					var descList = JsonConvert.DeserializeObject<List<InfoPromozioni>>(response.Content.ReadAsStringAsync().Result);
+					List<InfoPromozioni> descList;
+					using (httpClient)
+					using (HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl))
+						descList = JsonConvert.DeserializeObject<List<InfoPromozioni>>(response.Content.ReadAsStringAsync().Result);
 
 					var wallResponseObjectList = new List<WallResponseObject>();
 					for(int i = 0; i < descList.Count; i++) {
@@ -225,9 +226,10 @@ namespace Beltabex {
 			HttpClient httpClient = new HttpClient();
 			var fidUrl = "https://graph.facebook.com/" + user + "?access_token=" + Strings.facebook_access_token;
 
-			var response = await httpClient.GetAsync(fidUrl);
-
-			var wtf = JObject.Parse(response.Content.ReadAsStringAsync().Result);
+			JObject wtf;
+			using (httpClient)
+			using (var response = await httpClient.GetAsync(fidUrl))
+				wtf = JObject.Parse(response.Content.ReadAsStringAsync().Result);
 			var cf = wtf["id"];
 
 			// Appending "" turns a missing "id" token into "", which LoadFacebookFeed treats as no
@@ -255,9 +257,10 @@ namespace Beltabex {
 					httpClient = new HttpClient();
 
 					elencoLocationUrl = "https://graph.facebook.com/" + channelId + "/feed?access_token=" + Strings.facebook_access_token + "&fields=id,picture,full_picture,message,link,created_time";
-					HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl);
-
-					var resultFeedJO = JObject.Parse(response.Content.ReadAsStringAsync().Result);
+					JObject resultFeedJO;
+					using (httpClient)
+					using (HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl))
+						resultFeedJO = JObject.Parse(response.Content.ReadAsStringAsync().Result);
 
 					// Appending "" turns the "data" token back into JSON text for the typed
 					// deserialization.
@@ -298,9 +301,10 @@ namespace Beltabex {
 					httpClient = new HttpClient();
 
 					string elencoLocationUrl = "https://api.instagram.com/v1/users/search?access_token=INSTAGRAM_ACCESS_TOKEN&q=" + username;
-					HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl);
-
-					var users = JsonConvert.DeserializeObject<InstagramMessageLogin>(response.Content.ReadAsStringAsync().Result);
+					InstagramMessageLogin users;
+					using (httpClient)
+					using (HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl))
+						users = JsonConvert.DeserializeObject<InstagramMessageLogin>(response.Content.ReadAsStringAsync().Result);
 
 					// The first search result is taken as the user. No results gives null.
 					if(users.Data.Count > 0) {
@@ -364,9 +368,10 @@ namespace Beltabex {
 					httpClient = new HttpClient();
 
 					string elencoLocationUrl = "https://api.instagram.com/v1/users/" + instagramUserId + "/media/recent?access_token=INSTAGRAM_ACCESS_TOKEN";
-					HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl);
-
-					var instagramposts = JsonConvert.DeserializeObject<InstagramPosts>(response.Content.ReadAsStringAsync().Result);
+					InstagramPosts instagramposts;
+					using (httpClient)
+					using (HttpResponseMessage response = await httpClient.GetAsync(elencoLocationUrl))
+						instagramposts = JsonConvert.DeserializeObject<InstagramPosts>(response.Content.ReadAsStringAsync().Result);
 
 					var instagramPostResponseList = new List<WallResponseObject>();
 					for(int i = 0; i < instagramposts.Data.Count; i++) {
