@@ -145,10 +145,10 @@ if (res)
 HttpClient httpClient = new HttpClient();
 string response_friendslist_successful = WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken);
 string url2 = String.Format(Keys.ApiEndpoint + "social/requestFriendship?token={0}&customerid={1}&recipientid={2}", response_friendslist_successful, WebUtility.UrlEncode(BeltabexService.Instance.Customer.Id), WebUtility.UrlEncode(_customerId));
-// Only the HTTP status is checked here. The response body is never read.
+// The request is sent only when both the HTTP status and the reply's status say so.
 using (httpClient)
 using (HttpResponseMessage response = await httpClient.PostAsync(url2, null))
-if (response.StatusCode == System.Net.HttpStatusCode.OK)
+if (response.StatusCode == System.Net.HttpStatusCode.OK && JObject.Parse(await response.Content.ReadAsStringAsync())["status"].Value<string>() == "success")
 {
 DialogService.ShowSuccess("Richiesta inviata");
 }else{

@@ -72,6 +72,13 @@ namespace Beltabex.Tests
 			await TestApp.Until (() => TestApp.Shown is MainNavigationPage);
 			Assert.Contains ("Richiesta inviata", TestApp.Dialogs);
 			Assert.Contains ("\"c1\"", await Server ("getFriendshipRequests?customerid=c5"));
+
+			// A second request to him is refused by the server, and the member is told so.
+			TestApp.Tap (lists [1], 1);
+			await TestApp.Until (() => TestApp.Shown is FriendProfilePage);
+			TestApp.Click ("Aggiungi");
+			await TestApp.Until (() => TestApp.Dialogs.Contains ("Errore nell'invio richiesta"));
+			Assert.Single (TestApp.Dialogs.Split ("Richiesta inviata").Skip (1));
 		}
 
 		[Fact]
