@@ -22,9 +22,9 @@ namespace Beltabex
 		}
 	}
 
-	public class FiendListPage : CustomerListPage
+	public class FriendListPage : CustomerListPage
 	{
-		public FiendListPage () : base (Strings.page_MyFriends_title, "Friends", false) { }
+		public FriendListPage () : base (Strings.page_MyFriends_title, "Friends", false) { }
 	}
 
 	public class CouldKnowsListPage : CustomerListPage

@@ -45,7 +45,7 @@ namespace Beltabex
 			// A FirstName of "...." marks the row that opens the full list; a null FirstName
 			// throws here.
 			if (customer.FirstName.Equals("....")) {
-				App.NavigationService.PushAsync(new FiendListPage());
+				App.NavigationService.PushAsync(new FriendListPage());
 			} else {
 				App.NavigationService.PushAsync(new FriendProfilePage(customer, false));
 			}
