@@ -139,7 +139,6 @@ namespace Beltabex
 					pp.profile.EntriesVisibility = this.EntriesVisibility;
 					pp.profile.NotificationApproval = this.NotificationApproval;
 					pp.profile.SocialsearchesVisibility = this.SocialsearchesVisibility;
-					var jsonObject = JsonConvert.SerializeObject (pp);
 					var content = new StringContent (JsonConvert.SerializeObject (pp), System.Text.Encoding.UTF8, "application/json");
 
 					// The token is URL-encoded because it goes into the query string, while the
@@ -159,7 +158,6 @@ namespace Beltabex
 					} else {
 						DialogService.ShowError (jObject ["msg"].Value<string> ());
 					}
-					pp = null;
 				}catch(Exception ex){
 					DialogService.ShowError (Strings.CommunicationError);
 				}
@@ -195,7 +193,7 @@ namespace Beltabex
 		}
 
 
-		private async Task jr(){
+		private async Task downloadPrivacy(){
 			if(await ConnectivityService.IsConnected()) {
 				DialogService.ShowLoading ("Caricamento privacy");
 				try{
@@ -225,7 +223,7 @@ namespace Beltabex
 			updateProfile (profile);
 			// Cached values are shown at once; the server copy is fetched in the background
 			// without being awaited and overwrites them when it arrives.
-			Task.Run (async() => await jr());
+			Task.Run (async() => await downloadPrivacy());
 		}
 
 
