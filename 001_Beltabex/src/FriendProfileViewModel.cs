@@ -92,11 +92,11 @@ if (res)
 {
 HttpClient httpClient = new HttpClient();
 // Token and both ids go in the query string, so each is URL-encoded.
-string response_friendslist_successful = WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken);
-string url2 = String.Format(Keys.ApiEndpoint + "social/deleteFriendship?token={0}&customerid_1={1}&customerid_2={2}", response_friendslist_successful, WebUtility.UrlEncode(BeltabexService.Instance.Customer.Id), WebUtility.UrlEncode(_customerId));
+string token = WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken);
+string url = String.Format(Keys.ApiEndpoint + "social/deleteFriendship?token={0}&customerid_1={1}&customerid_2={2}", token, WebUtility.UrlEncode(BeltabexService.Instance.Customer.Id), WebUtility.UrlEncode(_customerId));
 string responseString;
 using (httpClient)
-using (HttpResponseMessage response = await httpClient.PostAsync(url2, null))
+using (HttpResponseMessage response = await httpClient.PostAsync(url, null))
 responseString = await response.Content.ReadAsStringAsync ();
 JObject jsonResponse = JObject.Parse (responseString);
 
@@ -143,11 +143,11 @@ bool res = await UserDialogs.Instance.ConfirmAsync(Strings.AddFriend, "Aggiungi 
 if (res)
 {
 HttpClient httpClient = new HttpClient();
-string response_friendslist_successful = WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken);
-string url2 = String.Format(Keys.ApiEndpoint + "social/requestFriendship?token={0}&customerid={1}&recipientid={2}", response_friendslist_successful, WebUtility.UrlEncode(BeltabexService.Instance.Customer.Id), WebUtility.UrlEncode(_customerId));
+string token = WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken);
+string url = String.Format(Keys.ApiEndpoint + "social/requestFriendship?token={0}&customerid={1}&recipientid={2}", token, WebUtility.UrlEncode(BeltabexService.Instance.Customer.Id), WebUtility.UrlEncode(_customerId));
 // The request is sent only when both the HTTP status and the reply's status say so.
 using (httpClient)
-using (HttpResponseMessage response = await httpClient.PostAsync(url2, null))
+using (HttpResponseMessage response = await httpClient.PostAsync(url, null))
 if (response.StatusCode == System.Net.HttpStatusCode.OK && JObject.Parse(await response.Content.ReadAsStringAsync())["status"].Value<string>() == "success")
 {
 DialogService.ShowSuccess("Richiesta inviata");
