@@ -226,15 +226,14 @@ namespace Beltabex {
 			HttpClient httpClient = new HttpClient();
 			var fidUrl = "https://graph.facebook.com/" + user + "?access_token=" + Strings.facebook_access_token;
 
-			JObject wtf;
+			JObject page;
 			using (httpClient)
 			using (var response = await httpClient.GetAsync(fidUrl))
-				wtf = JObject.Parse(response.Content.ReadAsStringAsync().Result);
-			var cf = wtf["id"];
+				page = JObject.Parse(response.Content.ReadAsStringAsync().Result);
 
 			// Appending "" turns a missing "id" token into "", which LoadFacebookFeed treats as no
 			// page.
-			return cf + "";
+			return page["id"] + "";
 
 		}
 
