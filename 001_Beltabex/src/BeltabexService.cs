@@ -331,8 +331,7 @@ namespace Beltabex
 					await BlobCache.LocalMachine.InsertObject ("authenticationToken", AuthenticationToken);
 					CrossSettings.Current.AddOrUpdateValue("authenticationKey", AuthenticationToken);
 					CrossSettings.Current.AddOrUpdateValue("user", JsonConvert.SerializeObject(User));
-					string cut = JsonConvert.SerializeObject ( Customer);
-					CrossSettings.Current.AddOrUpdateValue ("customer", cut);
+					CrossSettings.Current.AddOrUpdateValue ("customer", JsonConvert.SerializeObject (Customer));
 				} catch (Exception) {
 					return false;
 				}

@@ -80,7 +80,7 @@ namespace Beltabex
 
 		public override string getURI ()
 		{
-			var tmp = string.Format (Keys.ApiEndpoint + 
+			return string.Format (Keys.ApiEndpoint + 
 				"classes/ecomm_available_appointments?token={0}&branchid={1}&activityid={2}&customerid={3}&startdate={4}&enddate={5} ", 
 				WebUtility.UrlEncode (BeltabexService.Instance.AuthenticationToken),
 				WebUtility.UrlEncode (clubid),
@@ -88,7 +88,6 @@ namespace Beltabex
 				WebUtility.UrlEncode (BeltabexService.Instance.User.Id),
 				WebUtility.UrlEncode (start.ToString ("yyyy-MM-ddTHH:mm:ss")),
 				WebUtility.UrlEncode (end.ToString ("yyyy-MM-ddTHH:mm:ss")));
-			return tmp;
 		}
 	}
 }

@@ -40,8 +40,7 @@ namespace Beltabex {
         }
 
         public override async Task load() {
-            var loaded = await PersistanceManager.Instance.GetObject<List<Class>>(dbKey);
-            _classes = loaded;
+            _classes = await PersistanceManager.Instance.GetObject<List<Class>>(dbKey);
             // The cache may hold nothing under this key; falling back to an empty list keeps
             // getList from returning null after a load.
             if (_classes == null) {

@@ -82,12 +82,7 @@ namespace Beltabex
                         // Takes the first entry of the extra-info list; a club without one gets
                         // an empty info, so the other clubs are still loaded.
                         club.AdditionalInfo = _clubInfos.getList().FirstOrDefault() ?? new ClubInfo();
-                        var result2 =
-                            await
-                            ImageResizerService.Instance.downloadImage(
-                                club.AdditionalInfo.Image, club.Id + "Copertina", 800, 600);
-
-                        club.AdditionalInfo.Image = result2;
+                        club.AdditionalInfo.Image = await ImageResizerService.Instance.downloadImage(club.AdditionalInfo.Image, club.Id + "Copertina", 800, 600);
 
                         if (BeltabexService.Instance.CurrentClub != null && BeltabexService.Instance.CurrentClub.Id != null
                             && BeltabexService.Instance.CurrentClub.Id.Equals(club.Id))
@@ -116,7 +111,6 @@ namespace Beltabex
                         ClubClasses classes = new ClubClasses(club.Id);
                         await classes.update();
                         club.Classes = classes.getList();
-                        classes = null;
 
                     }
                 }

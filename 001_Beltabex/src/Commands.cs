@@ -140,8 +140,6 @@ namespace Beltabex
         {
             // The sender is expected to be the ListView whose SelectedItem is an ItemMenu; any
             // other sender or a null selection throws on these casts.
-            var s = ((ItemMenu)((ListView)sender).SelectedItem).Text;
-
             Page page = ((ItemMenu)((ListView)sender).SelectedItem).Page;
             ((ListView)sender).SelectedItem = null;
             // Menu items without a page only clear the selection and navigate nowhere.

@@ -33,8 +33,7 @@ namespace Beltabex
                     {
                         // The body is read whatever the HTTP status, so error replies also reach
                         // deserialize.
-                        string x = response.Content.ReadAsStringAsync().Result;
-                        return call.deserialize(x);
+                        return call.deserialize(response.Content.ReadAsStringAsync().Result);
                     }
                 }
                 catch (Exception ex)

@@ -55,7 +55,6 @@ namespace Beltabex
                 // ReplaceExisting truncates any earlier file with this name, so the resized bytes
                 // are never mixed with old content.
                 IFile imagenFile = await beltabexDirectory.CreateFileAsync(imageName, CreationCollisionOption.ReplaceExisting);
-                var img = imagenFile;
                 byte[] imagenResize;
                 using (var memoryStream = new MemoryStream())
                 {
@@ -77,7 +76,7 @@ namespace Beltabex
 
 
                 var imgOptimized = new MemoryStream(finalImage);
-                using (var stream = await img.OpenAsync(FileAccess.ReadAndWrite))
+                using (var stream = await imagenFile.OpenAsync(FileAccess.ReadAndWrite))
                 {
                     imgOptimized.CopyTo(stream);
                 }
@@ -85,14 +84,14 @@ namespace Beltabex
                 {
                     // Reopened because the write stream above is disposed; the new stream starts
                     // at the beginning, so the whole file is sent.
-                    using (var s = await img.OpenAsync(FileAccess.ReadAndWrite))
+                    using (var s = await imagenFile.OpenAsync(FileAccess.ReadAndWrite))
                         await uploadProfile(s);
                     // Stored only after uploadProfile returns, and that method swallows network
                     // errors, so the path is saved even if the upload failed. A missing Customer
                     // throws before its try block, making saveImage return "" with nothing stored.
-                    CrossSettings.Current.AddOrUpdateValue(imageName, img.Path);
+                    CrossSettings.Current.AddOrUpdateValue(imageName, imagenFile.Path);
                 }
-                return img.Path;
+                return imagenFile.Path;
             }
             catch (Exception e)
             {

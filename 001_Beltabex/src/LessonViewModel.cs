@@ -58,8 +58,7 @@ namespace Beltabex
                 {
                     DialogService.ShowLoading();
 
-                    string message;
-                    message = await BeltabexService.Instance.InsertBooking(_lesson.Appointment.Id);
+                    string message = await BeltabexService.Instance.InsertBooking(_lesson.Appointment.Id);
                     // A null message means the booking succeeded; any other value is the error
                     // text shown to the member.
                     if (message == null)

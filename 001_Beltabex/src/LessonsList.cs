@@ -70,8 +70,7 @@ namespace Beltabex
 
         public override async Task load()
         {
-            var list = await PersistanceManager.Instance.GetObject<List<Lesson>>(dbKey);
-            _list = list;
+            _list = await PersistanceManager.Instance.GetObject<List<Lesson>>(dbKey);
             if (_list == null)
             {
                 _list = new List<Lesson>();

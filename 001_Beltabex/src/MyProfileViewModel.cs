@@ -211,10 +211,8 @@ namespace Beltabex
                         // Any other status is ignored and the current picture stays.
                         using (HttpResponseMessage response = await client.PostAsync(Keys.CustomerPortal + "?method=getImage", content))
                             if ((int)response.StatusCode == 200) { 
-                                string url;
-                                var readTask = await response.Content.ReadAsStringAsync();
-                                var data = JObject.Parse(readTask);
-                                url = data["imagebig"].Value<string>();
+                                var data = JObject.Parse(await response.Content.ReadAsStringAsync());
+                                string url = data["imagebig"].Value<string>();
 
                                 // An empty "imagebig" leaves the current picture in place.
                                 if (!url.Equals(""))
