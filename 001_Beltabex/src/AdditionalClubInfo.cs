@@ -59,7 +59,7 @@ namespace Beltabex
 
 		public override List<ClubInfo> deserialize(string jsonText)
 		{
-			return (JsonConvert.DeserializeObject<List<ClubInfo>>(jsonText));
+			return JsonConvert.DeserializeObject<List<ClubInfo>>(jsonText);
 		}
 
 		public override string getURI()

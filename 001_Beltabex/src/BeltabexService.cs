@@ -279,7 +279,7 @@ namespace Beltabex
 
 						var response = await client.PostAsync (url, null);
 
-						if ((int)response.StatusCode != 200) {
+						if (response.StatusCode != HttpStatusCode.OK) {
 							return Strings.CommunicationError;
 						}
 

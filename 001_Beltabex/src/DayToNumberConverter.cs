@@ -16,7 +16,7 @@ namespace Beltabex
           DateTime date = (DateTime) value;
           // The parameter must be a string holding an integer offset in days, e.g. "2" on 30 March
           // gives 1 April, so the shown number is 1; a null or non-numeric parameter throws.
-          date = date.AddDays((double) int.Parse((string) parameter));
+          date = date.AddDays(int.Parse((string) parameter));
           return date.Day.ToString();
         }
 

@@ -13,10 +13,10 @@ namespace Beltabex
     {
       // Non-int values, including null, return null instead of a colour.
       if (!(value is int))
-        return (object) null;
+        return null;
       // The parameter string is parsed as the selected day number; only an exact match gets the
       // accent colour, e.g. 5 with "5".
-      return (int) value != int.Parse((string) parameter) ? (object) Color.Default : (object) Color.Accent;
+      return (int) value != int.Parse((string) parameter) ? Color.Default : Color.Accent;
     }
 
     public object ConvertBack(
@@ -25,7 +25,7 @@ namespace Beltabex
       object parameter,
       CultureInfo culture)
     {
-      return (object) null;
+      return null;
     }
   }
 }

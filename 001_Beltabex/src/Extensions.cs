@@ -10,7 +10,7 @@ namespace Beltabex
     {
       // Each appointment gets a view model that checks its reserved state against the stored
       // lessons, and this check runs again on every enumeration.
-      return lessons.Select <SocialAppointment, LessonViewModel>((SocialAppointment lst) => new LessonViewModel(lst));
+      return lessons.Select(lesson => new LessonViewModel(lesson));
     }
   }
 }

@@ -103,9 +103,9 @@ namespace Beltabex
         public async Task<bool> IsImageOnDb(string imageName)
         {
             IFolder beltabexDirectory = await FileSystem.Current.LocalStorage.CreateFolderAsync("Beltabex", CreationCollisionOption.OpenIfExists);
-            // Compares the name of the existence result, so any outcome other than NotFound,
-            // including a folder with that name, counts as present.
-            if (beltabexDirectory.CheckExistsAsync(imageName).Result.ToString().Equals("NotFound"))
+            // Any outcome other than NotFound, including a folder with that name, counts as
+            // present.
+            if (beltabexDirectory.CheckExistsAsync(imageName).Result == ExistenceCheckResult.NotFound)
             {
                 return false;
             }
@@ -119,7 +119,7 @@ namespace Beltabex
             IFolder beltabexDirectory = await FileSystem.Current.LocalStorage.CreateFolderAsync("Beltabex", CreationCollisionOption.OpenIfExists);
             var result = beltabexDirectory.CheckExistsAsync(imageName).Result;
 
-            if (result.ToString().Equals("NotFound"))
+            if (result == ExistenceCheckResult.NotFound)
             {
                 return "";
             }

@@ -11,7 +11,7 @@ namespace Beltabex
             Title = Strings.page_MyFriends_title;
             // Binds to the shared FriendsModel, so status changes made below show here and
             // wherever else that model is used.
-            this.BindingContext = (ViewModelFactory.Instance.NavigationModel.FriendsModel);
+            this.BindingContext = ViewModelFactory.Instance.NavigationModel.FriendsModel;
         }
 
         private async void ItemTapped(object sender, EventArgs e)

@@ -210,7 +210,7 @@ namespace Beltabex
 
                         // Any other status is ignored and the current picture stays.
                         using (HttpResponseMessage response = await client.PostAsync(Keys.CustomerPortal + "?method=getImage", content))
-                            if ((int)response.StatusCode == 200) { 
+                            if (response.StatusCode == System.Net.HttpStatusCode.OK) { 
                                 var data = JObject.Parse(await response.Content.ReadAsStringAsync());
                                 string url = data["imagebig"].Value<string>();
 

@@ -199,7 +199,7 @@ namespace Beltabex
 		public List<CategoryMenu> GroupedMenu {
 			get{ return _groupedMenu; }
 			set {
-				SetProperty<List<CategoryMenu>> (ref _groupedMenu, value, GroupedMenuPropertyName);
+				SetProperty (ref _groupedMenu, value, GroupedMenuPropertyName);
 			}
 		}
 

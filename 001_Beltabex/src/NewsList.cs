@@ -85,7 +85,7 @@ namespace Beltabex
         {
             // A null result means the download gave nothing usable; the cached news is then kept
             // unchanged.
-            var list = (await HTTPService.Instance.download<WhatsNewResponse>(this));
+            var list = await HTTPService.Instance.download<WhatsNewResponse>(this);
             if (list != null)
             {
                 // The downloaded items are merged into the current list rather than replacing it,

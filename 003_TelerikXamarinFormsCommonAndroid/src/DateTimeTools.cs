@@ -35,7 +35,7 @@ namespace Telerik.XamarinForms.Common.Android
         {
             // Milliseconds are divided by 1000 before scaling to ticks, so sub-second precision is
             // dropped: 1500 ms gives the same DateTime as 1000 ms.
-            return new DateTime(timestamp / 1000 * 10000000 + DateTimeTools.Timestamp);
+            return new DateTime(timestamp / 1000 * TimeSpan.TicksPerSecond + DateTimeTools.Timestamp);
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Telerik.XamarinForms.Common.Android
         {
             // Integer division truncates toward zero, so seconds before 1970 round up rather than
             // down.
-            return (date.Ticks - Timestamp) / 10000000;
+            return (date.Ticks - Timestamp) / TimeSpan.TicksPerSecond;
         }
 
         internal static Calendar CalendarMinValue()
