@@ -73,12 +73,12 @@ namespace Beltabex
 		{
 			try
 			{
-				var allImages = await HTTPService.Instance.download<ClubInfo>(this);
+				var clubInfos = await HTTPService.Instance.download<ClubInfo>(this);
 
 				// A null download leaves the previously loaded or cached list in place.
-				if (allImages != null)
+				if (clubInfos != null)
 				{
-					this._clubInfo = allImages;
+					this._clubInfo = clubInfos;
 				}
 			}
 			catch (Exception ex)

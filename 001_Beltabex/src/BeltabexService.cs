@@ -315,18 +315,18 @@ namespace Beltabex
 					using (var reply = await client.PostAsync (Keys.ApiEndpoint + "user/login", login))
 						response = await reply.EnsureSuccessStatusCode ().Content.ReadAsStringAsync ();
 
-					var DataObjects = JsonConvert.DeserializeObject<LoginResponse>(response);
-					if (DataObjects.Status != "loggedin")
+					var loginResponse = JsonConvert.DeserializeObject<LoginResponse>(response);
+					if (loginResponse.Status != "loggedin")
 						return false;
 					User = new User
 					{
-						Name = DataObjects.Customer[0].FirstName + " " + DataObjects.Customer[0].LastName,
-						Id = DataObjects.Customer[0].Id
+						Name = loginResponse.Customer[0].FirstName + " " + loginResponse.Customer[0].LastName,
+						Id = loginResponse.Customer[0].Id
 					};
-					Customer = DataObjects.Customer [0];
+					Customer = loginResponse.Customer [0];
 					ViewModelFactory.Instance.MyProfileModel.DownloadImageCommand.Execute (null);
 
-					AuthenticationToken = DataObjects.Token;
+					AuthenticationToken = loginResponse.Token;
 					await BlobCache.Secure.SaveLogin (account.Username, account.Password);
 					await BlobCache.LocalMachine.InsertObject ("authenticationToken", AuthenticationToken);
 					CrossSettings.Current.AddOrUpdateValue("authenticationKey", AuthenticationToken);
